@@ -107,15 +107,7 @@ namespace GartaRix.Migrations
                     })
                 .PrimaryKey(t => t.Id);
             
-        }
-        
-        public override void Down()
-        {
-            DropTable("wechat01_012345.SysTenants");
-            DropTable("wechat01_012345.SysTasks");
-            DropTable("wechat01_012345.SysLogs");
-            DropTable("wechat01_012345.SysConfigs");
-            DropTable("wechat01_012345.SysConfigGroups");
+            CreateGartaRixTables();
         }
     }
 }

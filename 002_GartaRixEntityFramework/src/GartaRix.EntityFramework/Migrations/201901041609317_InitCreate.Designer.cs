@@ -8,11 +8,10 @@ namespace GartaRix.Migrations
     using System.Data.Entity.Migrations.Model;
     using System.Resources;
     
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class InitCreate : DbMigration, IMigrationMetadata
     {
         [Serializable]
-        private sealed class TableColumns
+        private sealed partial class TableColumns
         {
             public static readonly TableColumns Instance = new TableColumns();
             public TableColumns()

@@ -298,6 +298,11 @@ namespace GartaRix.Migrations
                     { "DynamicFilter_CampInfo_SoftDelete", "EntityFramework.DynamicFilters.DynamicFilterDefinition" },
                 });
             DropTable("dbo.Train_BehaviorTags");
+            DropTable("wechat01_012345.SysTenants");
+            DropTable("wechat01_012345.SysTasks");
+            DropTable("wechat01_012345.SysLogs");
+            DropTable("wechat01_012345.SysConfigs");
+            DropTable("wechat01_012345.SysConfigGroups");
         }
     }
 }

@@ -23,6 +23,7 @@ namespace GartaRix.SeedData
             new DefaultSettingsCreator(_context).Create();//默认设置
             new DefaultStatesCreator(_context).Create();//默认状态
             new DefaultNotificationsCreator(_context).Create();//默认消息
+            new DefaultAppGuidsCreator(_context).Create();//初始ID信息
 
             _context.SaveChanges();
         }

@@ -4,8 +4,8 @@ using GartaRix.Authorization.Roles;
 using GartaRix.Authorization.Users;
 using GartaRix.EF;
 using GartaRix.MultiTenancy;
-using IwbZero.Authorization.Base.Permissions;
-using IwbZero.Authorization.Base.Users;
+using CalrivexZero.Authorization.Base.Permissions;
+using CalrivexZero.Authorization.Base.Users;
 using GartaRix.BaseInfo;
 
 namespace GartaRix.SeedData

@@ -462,7 +462,7 @@ namespace GartaRix.SeedData
                     + "    {\r\n" + this.PermissionStr
                     + "    }\r\n"
                     + "}\r\n";
-                string path = Path.Combine(GetBasePath(), @"GartaRix.Core\Authorization\PermissionNames.cs");
+                string path = Path.Combine(GetBasePath(), "GartaRix.Core", "Authorization", "PermissionNames.cs");
                 new FileStream(path, FileMode.Truncate, FileAccess.ReadWrite).Close();
                 //开始写入
                 using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite))
@@ -491,7 +491,7 @@ namespace GartaRix.SeedData
             this.LangStr += "\r\n";
             try
             {
-                string path = Path.Combine(GetBasePath(), @"GartaRix.Web\Localization\SourceFiles\Calrivex-zh-Hans.xml");
+                string path = Path.Combine(GetBasePath(), "GartaRix.Web", "Localization", "SourceFiles", "Calrivex-zh-Hans.xml");
 
                 string content;
                 using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
@@ -542,8 +542,8 @@ namespace GartaRix.SeedData
         private string GetBasePath()
         {
             var str = AppDomain.CurrentDomain.BaseDirectory;
-            var basePath = Path.Combine(str.Substring(0, str.LastIndexOf(@"\SourceCode", StringComparison.Ordinal)),
-                @"SourceCode\");
+            var basePath = Path.Combine(str.Substring(0, str.LastIndexOf(Path.DirectorySeparatorChar + "SourceCode", StringComparison.Ordinal)),
+                "SourceCode" + Path.DirectorySeparatorChar);
             return basePath;
         }
 

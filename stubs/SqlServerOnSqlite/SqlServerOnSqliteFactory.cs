@@ -1,0 +1,31 @@
+// Stand-in for SQL Server on SQLite (not a real SQL Server): ADO.NET factory registered under the invariant name "SqlServerOnSqlite".
+using System.Data.Common;
+using Mono.Data.Sqlite;
+
+namespace SqlServerOnSqlite
+{
+    public sealed class SqlServerOnSqliteFactory : DbProviderFactory
+    {
+        public static readonly SqlServerOnSqliteFactory Instance = new SqlServerOnSqliteFactory();
+
+        public override DbConnection CreateConnection()
+        {
+            return new SqlServerOnSqliteConnection();
+        }
+
+        public override DbCommand CreateCommand()
+        {
+            return new SqlServerOnSqliteCommand();
+        }
+
+        public override DbParameter CreateParameter()
+        {
+            return new SqliteParameter();
+        }
+
+        public override DbConnectionStringBuilder CreateConnectionStringBuilder()
+        {
+            return new DbConnectionStringBuilder();
+        }
+    }
+}
