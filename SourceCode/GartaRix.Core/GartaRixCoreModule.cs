@@ -1,6 +1,15 @@
+using System;
+using System.IO;
 using System.Reflection;
+using Abp.Localization;
+using Abp.Localization.Dictionaries;
 using Abp.Modules;
+using Abp.Runtime.Session;
 using CalrivexZero;
+using CalrivexZero.Runtime.Session;
+using Castle.MicroKernel.Registration;
+using GartaRix.Authorization.Users;
+using GartaRix.BaseSystem.Configuration.Ui;
 
 namespace GartaRix
 {
@@ -10,9 +19,26 @@ namespace GartaRix
     [DependsOn(typeof(CalrivexZeroEfModule))]
     public class GartaRixCoreModule : AbpModule
     {
+        public override void PreInitialize()
+        {
+            Configuration.MultiTenancy.IsEnabled = true;
+            Configuration.SettingDefaults[UiThemes.SettingName] = "red";
+            Configuration.SettingDefaults[LocalizationSettingNames.DefaultLanguage] = "zh-Hans";
+            Configuration.Localization.Languages.Add(new LanguageInfo("zh-Hans", "简体中文", "famfamfam-flag-cn", true));
+            Configuration.Localization.Sources.Add(new DictionaryBasedLocalizationSource("CalrivexZero"));
+            var localizationDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localization", "SourceFiles");
+            if (Directory.Exists(localizationDirectory))
+            {
+                Configuration.Localization.Sources.Extensions.Add(new Abp.Localization.Sources.LocalizationSourceExtensionInfo(
+                    "CalrivexZero", new Localization.IwbXmlFileLocalizationDictionaryProvider(localizationDirectory, "Calrivex")));
+            }
+        }
+
         public override void Initialize()
         {
             IocManager.RegisterAssemblyByConvention(Assembly.GetExecutingAssembly());
+            IocManager.IocContainer.Register(Component.For<ICalrivexSession, IAbpSession>()
+                .ImplementedBy<CalrivexSession<User>>().LifestyleTransient());
         }
     }
 }

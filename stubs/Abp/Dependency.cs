@@ -1,5 +1,6 @@
 // Stand-in for ASP.NET Boilerplate's dependency injection (Abp.Dependency) on Castle.Windsor.
 using System;
+using System.Collections.Generic;
 using System.Data.Entity;
 using System.Reflection;
 using Castle.MicroKernel.Registration;
@@ -35,17 +36,31 @@ namespace Abp.Dependency
         IWindsorContainer IocContainer { get; }
 
         void RegisterAssemblyByConvention(Assembly assembly);
+
+        /// <summary>按约定注册时另外执行的注册（如 MVC 控制器）</summary>
+        void AddConventionalRegistrar(Action<IWindsorContainer, Assembly> registrar);
     }
 
     public class IocManager : IIocManager
     {
+        private readonly List<Action<IWindsorContainer, Assembly>> _registrars = new List<Action<IWindsorContainer, Assembly>>();
+
         public IocManager()
         {
+            Instance = this;
             IocContainer = new WindsorContainer();
             IocContainer.Register(Component.For<IIocManager, IIocResolver>().Instance(this));
         }
 
+        /// <summary>最近创建的容器（特性等无法注入的地方使用）</summary>
+        public static IIocManager Instance { get; private set; }
+
         public IWindsorContainer IocContainer { get; }
+
+        public void AddConventionalRegistrar(Action<IWindsorContainer, Assembly> registrar)
+        {
+            _registrars.Add(registrar);
+        }
 
         /// <summary>
         /// 注册程序集中的瞬时、单例对象和数据上下文
@@ -59,6 +74,7 @@ namespace Abp.Dependency
                     .If(t => !t.IsGenericTypeDefinition).WithService.Self().WithService.DefaultInterfaces().LifestyleSingleton(),
                 Classes.FromAssembly(assembly).IncludeNonPublicTypes().BasedOn<DbContext>()
                     .If(t => !t.IsAbstract).WithService.Self().LifestyleTransient());
+            _registrars.ForEach(r => r(IocContainer, assembly));
         }
 
         public T Resolve<T>()

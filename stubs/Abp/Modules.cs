@@ -10,14 +10,29 @@ using Abp.Domain.Uow;
 
 namespace Abp.Configuration.Startup
 {
+    using System.Collections.Generic;
+
     public interface IAbpStartupConfiguration
     {
         string DefaultNameOrConnectionString { get; set; }
+
+        /// <summary>设置的默认值（数据库中没有时使用）</summary>
+        IDictionary<string, string> SettingDefaults { get; }
+
+        IMultiTenancyConfig MultiTenancy { get; }
+
+        ILocalizationConfiguration Localization { get; }
     }
 
     public class AbpStartupConfiguration : IAbpStartupConfiguration
     {
         public string DefaultNameOrConnectionString { get; set; }
+
+        public IDictionary<string, string> SettingDefaults { get; } = new Dictionary<string, string>();
+
+        public IMultiTenancyConfig MultiTenancy { get; } = new MultiTenancyConfig();
+
+        public ILocalizationConfiguration Localization { get; } = new LocalizationConfiguration();
     }
 }
 
@@ -88,7 +103,10 @@ namespace Abp
             var configuration = new AbpStartupConfiguration();
             IocManager.IocContainer.Register(
                 Castle.MicroKernel.Registration.Component.For<IAbpStartupConfiguration>().Instance(configuration),
+                Castle.MicroKernel.Registration.Component.For<IMultiTenancyConfig>().Instance(configuration.MultiTenancy),
+                Castle.MicroKernel.Registration.Component.For<ILocalizationConfiguration>().Instance(configuration.Localization),
                 Castle.MicroKernel.Registration.Component.For<IUnitOfWorkManager>().ImplementedBy<UnitOfWorkManager>().LifestyleSingleton());
+            IocManager.RegisterAssemblyByConvention(typeof(AbpBootstrapper).Assembly);
             foreach (var type in SortByDependency(_startupModule))
             {
                 var module = (AbpModule)Activator.CreateInstance(type);
@@ -99,6 +117,7 @@ namespace Abp
             _modules.ForEach(m => m.PreInitialize());
             _modules.ForEach(m => m.Initialize());
             _modules.ForEach(m => m.PostInitialize());
+            IocManager.Resolve<Localization.ILocalizationManager>().Initialize();
         }
 
         private static List<Type> SortByDependency(Type moduleType, List<Type> sorted = null)

@@ -25,6 +25,12 @@ namespace Abp.Domain.Repositories
         Task<TEntity> FirstOrDefaultAsync(Expression<Func<TEntity, bool>> predicate);
 
         Task<TEntity> UpdateAsync(TEntity entity);
+
+        TEntity Insert(TEntity entity);
+
+        List<TEntity> GetAllList(Expression<Func<TEntity, bool>> predicate);
+
+        Task<List<TEntity>> GetAllListAsync(Expression<Func<TEntity, bool>> predicate);
     }
 
     public interface IRepository<TEntity> : IRepository<TEntity, int> where TEntity : class, IEntity<int>
@@ -54,7 +60,9 @@ namespace Abp.EntityFramework.Repositories
             IQueryable<TEntity> query = Table;
             if (typeof(ISoftDelete).IsAssignableFrom(typeof(TEntity)) && Context.AreFiltersEnabled())
             {
-                query = query.Where(e => !((ISoftDelete)e).IsDeleted);
+                var entity = Expression.Parameter(typeof(TEntity), "e");
+                query = query.Where(Expression.Lambda<Func<TEntity, bool>>(
+                    Expression.Not(Expression.Property(entity, nameof(ISoftDelete.IsDeleted))), entity));
             }
             return query;
         }
@@ -84,6 +92,23 @@ namespace Abp.EntityFramework.Repositories
             return GetAll().FirstOrDefaultAsync(predicate);
         }
 
+        public virtual List<TEntity> GetAllList(Expression<Func<TEntity, bool>> predicate)
+        {
+            return GetAll().Where(predicate).ToList();
+        }
+
+        public virtual Task<List<TEntity>> GetAllListAsync(Expression<Func<TEntity, bool>> predicate)
+        {
+            return GetAll().Where(predicate).ToListAsync();
+        }
+
+        public virtual TEntity Insert(TEntity entity)
+        {
+            Table.Add(entity);
+            Context.SaveChanges();
+            return entity;
+        }
+
         public virtual async Task<TEntity> UpdateAsync(TEntity entity)
         {
             if (Context.Entry(entity).State == EntityState.Detached)
@@ -93,6 +118,16 @@ namespace Abp.EntityFramework.Repositories
             Context.Entry(entity).State = EntityState.Modified;
             await Context.SaveChangesAsync();
             return entity;
+        }
+    }
+
+    public class EfRepositoryBase<TDbContext, TEntity> : EfRepositoryBase<TDbContext, TEntity, int>, IRepository<TEntity>
+        where TDbContext : DbContext
+        where TEntity : class, IEntity<int>
+    {
+        public EfRepositoryBase(IDbContextProvider<TDbContext> dbContextProvider)
+            : base(dbContextProvider)
+        {
         }
     }
 }

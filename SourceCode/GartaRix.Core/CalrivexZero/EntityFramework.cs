@@ -1,9 +1,12 @@
 using System.Data.Common;
+using System.Linq;
 using System.Data.Entity;
 using System.Data.Entity.Migrations;
 using Abp.Dependency;
 using Abp.Domain.Uow;
+using Abp.Domain.Repositories;
 using Abp.EntityFramework;
+using Abp.EntityFramework.Repositories;
 using Abp.Modules;
 using Abp.Notifications;
 using CalrivexZero.Authorization.Base;
@@ -141,6 +144,31 @@ namespace CalrivexZero
             IocManager.IocContainer.Register(
                 Castle.MicroKernel.Registration.Component.For(typeof(IDbContextProvider<>))
                     .ImplementedBy(typeof(UnitOfWorkDbContextProvider<>)).LifestyleTransient());
+        }
+
+        /// <summary>
+        /// 为各数据上下文的实体注册仓储
+        /// </summary>
+        public override void PostInitialize()
+        {
+            foreach (var handler in IocManager.IocContainer.Kernel.GetAssignableHandlers(typeof(AbpDbContext)))
+            {
+                var contextType = handler.ComponentModel.Implementation;
+                foreach (var property in contextType.GetProperties().Where(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(IDbSet<>)))
+                {
+                    var entityType = property.PropertyType.GetGenericArguments()[0];
+                    var keyType = entityType.GetProperty("Id").PropertyType;
+                    IocManager.IocContainer.Register(Castle.MicroKernel.Registration.Component
+                        .For(typeof(IRepository<,>).MakeGenericType(entityType, keyType))
+                        .ImplementedBy(typeof(EfRepositoryBase<,,>).MakeGenericType(contextType, entityType, keyType)).LifestyleTransient());
+                    if (keyType == typeof(int))
+                    {
+                        IocManager.IocContainer.Register(Castle.MicroKernel.Registration.Component
+                            .For(typeof(IRepository<>).MakeGenericType(entityType))
+                            .ImplementedBy(typeof(EfRepositoryBase<,>).MakeGenericType(contextType, entityType)).LifestyleTransient());
+                    }
+                }
+            }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace GartaRix.TrainingCamp
     public class CampInfo : FullAuditedEntity<string>
     {
         [StringLength(50)]
-        public virtual string CampName { get; set; }
+        public virtual string Name { get; set; }
 
         [StringLength(500)]
         public virtual string Description { get; set; }

@@ -53,7 +53,7 @@ namespace GartaRix.Migrations
                 c => new
                     {
                         Id = c.String(nullable: false, maxLength: 128),
-                        CampName = c.String(maxLength: 50),
+                        Name = c.String(maxLength: 50),
                         Description = c.String(maxLength: 500),
                         CampState = c.Int(nullable: false),
                         PackageNo = c.String(maxLength: 50),

@@ -9,12 +9,11 @@ using Abp.Auditing;
 using Abp.Authorization;
 using Abp.AutoMapper;
 using Abp.Domain.Repositories;
-using Abp.Extensions;
 using Abp.UI;
 using Abp.Web.Models;
 using Abp.Web.Mvc.Authorization;
-using IwbZero.ToolCommon.LogHelpers;
-using IwbZero.ToolCommon.StringModel;
+using CalrivexZero.ToolCommon.LogHelpers;
+using CalrivexZero.ToolCommon.StringModel;
 using Microsoft.AspNet.Identity;
 using GartaRix.BaseSystem.Query;
 using GartaRix.CommonManager.Export;
@@ -30,7 +29,7 @@ namespace GartaRix.Controllers
 {
     [AbpAllowAnonymous]
     [DisableAuditing]
-    public class ExerciseController : IwbControllerBase
+    public class ExerciseController : CalrivexControllerBase
     {
         #region 常量
 

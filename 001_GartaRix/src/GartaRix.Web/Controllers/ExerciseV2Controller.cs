@@ -10,8 +10,8 @@ using Abp.Dependency;
 using Abp.Domain.Repositories;
 using Abp.Web.Mvc.Authorization;
 using Abp.Web.Models;
-using IwbZero.ToolCommon.LogHelpers;
-using IwbZero.ToolCommon.StringModel;
+using CalrivexZero.ToolCommon.LogHelpers;
+using CalrivexZero.ToolCommon.StringModel;
 using GartaRix.BaseSystem.Query;
 using GartaRix.CommonManager.Export;
 using GartaRix.TrainingCamp;
@@ -26,7 +26,7 @@ namespace GartaRix.Controllers
     /// 大屏系统
     /// </summary>
     [AbpAllowAnonymous, DisableAuditing]
-    public class ExerciseV2Controller : IwbControllerBase
+    public class ExerciseV2Controller : CalrivexControllerBase
     {
         #region 公共定义
         public const string SelectDataKey = "SELECTDATA";

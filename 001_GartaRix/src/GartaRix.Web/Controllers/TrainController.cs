@@ -2,15 +2,13 @@ using Abp.Auditing;
 using Abp.Authorization;
 using Abp.Domain.Repositories;
 using Abp.Web.Mvc.Authorization;
-using IwbZero.ToolCommon.StringModel;
+using CalrivexZero.ToolCommon.StringModel;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.WebPages;
 using GartaRix.BaseSystem.Query;
 using GartaRix.CommonManager.MqttClient;
-using GartaRix.Position;
-using GartaRix.TaskDisposition;
 using GartaRix.TrainingCamp;
 using GartaRix.TrainingCamp.Dto;
 using GartaRix.TrainingCampGroup.Dto;
@@ -21,7 +19,7 @@ using GartaRix.Views.Shared.Camp;
 namespace GartaRix.Controllers
 {
     [DisableAuditing, AbpMvcAuthorize]
-    public class TrainController : IwbControllerBase
+    public class TrainController : CalrivexControllerBase
     {
         private readonly GartaRixMsgClientManager GartaRixClient;
 

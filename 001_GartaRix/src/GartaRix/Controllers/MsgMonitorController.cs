@@ -4,7 +4,7 @@ using Abp.Web.Mvc.Authorization;
 using Abp.Auditing;
 using System.Web.Mvc;
 using System.Web.Script.Serialization;
-using IwbZero.ToolCommon;
+using CalrivexZero.ToolCommon;
 using GartaRix.CommonManager.MqttClient;
 using System.Web.WebPages;
 
@@ -12,7 +12,7 @@ namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
     [DisableAuditing]
-    public class MsgMonitorController : IwbControllerBase
+    public class MsgMonitorController : CalrivexControllerBase
     {
 
         public MsgMonitorController(GartaRixMsgClientManager msgClient)

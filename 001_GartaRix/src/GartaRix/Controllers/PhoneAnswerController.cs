@@ -8,7 +8,7 @@ using Abp.Web.Mvc.Authorization;
 namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
-    public class PhoneAnswerController : IwbControllerBase
+    public class PhoneAnswerController : CalrivexControllerBase
     {
 
         public PhoneAnswerController(ICacheManager cacheManager)

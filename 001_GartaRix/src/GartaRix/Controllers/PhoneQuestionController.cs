@@ -9,7 +9,7 @@ using Abp.Web.Mvc.Authorization;
 namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
-    public class PhoneQuestionController : IwbControllerBase
+    public class PhoneQuestionController : CalrivexControllerBase
     {
 
         public PhoneQuestionController(ICacheManager cacheManager)

@@ -3,7 +3,7 @@ using Abp.Auditing;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using Abp.Domain.Repositories;
-using IwbZero.ToolCommon.StringModel;
+using CalrivexZero.ToolCommon.StringModel;
 using GartaRix.BaseSystem.Query;
 using GartaRix.TrainingCamp;
 using GartaRix.Views.Shared.Camp;
@@ -14,10 +14,10 @@ namespace GartaRix.Controllers
     /// <summary>
     /// 得分播放控制器
     /// </summary>
-    /// <seealso cref="IwbControllerBase" />
+    /// <seealso cref="CalrivexControllerBase" />
     [AbpAllowAnonymous]
     [DisableAuditing]
-    public class PlayController : IwbControllerBase
+    public class PlayController : CalrivexControllerBase
     {
         public PlayController(QueryAppService queryApp, IRepository<CampInfo, string> campRepository)
         {

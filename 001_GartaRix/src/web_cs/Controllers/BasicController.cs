@@ -7,7 +7,7 @@ using GartaRix.BaseSystem.Query;
 namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
-    public class BasicController : IwbControllerBase
+    public class BasicController : CalrivexControllerBase
     {
         public BasicController
         (

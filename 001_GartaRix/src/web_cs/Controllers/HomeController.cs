@@ -4,21 +4,21 @@ using Abp.Web.Mvc.Authorization;
 using Abp.Web.Models;
 using Abp.UI;
 using System;
-using IwbZero.Authorization.Base.Users;
-using IwbZero.Runtime.Session;
-using IwbZero.ToolCommon.FileHelpers;
+using CalrivexZero.Authorization.Base.Users;
+using CalrivexZero.Runtime.Session;
+using CalrivexZero.ToolCommon.FileHelpers;
 using GartaRix.Authorization.Users;
 using GartaRix.CommonManager.MqttClient;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using IwbZero.Auditing;
+using CalrivexZero.Auditing;
 using GartaRix.CommonManager.Notifications;
 
 namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
     [DisableAuditing]
-    public class HomeController : IwbControllerBase
+    public class HomeController : CalrivexControllerBase
     {
         public HomeController
         (
@@ -135,7 +135,7 @@ namespace GartaRix.Controllers
         {
 
         }
-        public UserProfileViewModel(IIwbSession model)
+        public UserProfileViewModel(ICalrivexSession model)
         {
             if (model == null || !model.UserId.HasValue) return;
             UserId = model.UserId.Value;

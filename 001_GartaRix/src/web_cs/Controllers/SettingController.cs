@@ -7,17 +7,16 @@ using System.Web.Mvc;
 using Abp.Localization.Dictionaries;
 using Abp.Localization.Sources;
 using HttpPostAttribute = System.Web.Http.HttpPostAttribute;
-using IwbZero.Auditing;
+using CalrivexZero.Auditing;
 using GartaRix.Localization;
-using IwbZero.ToolCommon.Json;
-using IwbZero.ToolCommon.LogHelpers;
+using CalrivexZero.ToolCommon.LogHelpers;
 using Abp.Web.Mvc.Authorization;
 
 namespace GartaRix.Controllers
 {
     [AbpMvcAuthorize]
     [AuditLog("系统配置")]
-    public class SettingController : IwbControllerBase
+    public class SettingController : CalrivexControllerBase
     {
         private ILocalizationConfiguration Configuration { get; }
         public SettingController(
@@ -35,7 +34,7 @@ namespace GartaRix.Controllers
         {
             foreach (var source in Configuration.Sources)
             {
-                if (source.Name != "IwbZero") continue;
+                if (source.Name != "CalrivexZero") continue;
                 var myDicSource = source as IDictionaryBasedLocalizationSource;
                 if (myDicSource != null)
                 {

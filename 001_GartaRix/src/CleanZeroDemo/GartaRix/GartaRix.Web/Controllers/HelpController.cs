@@ -11,8 +11,8 @@ namespace GartaRix.Controllers
 {
     [DisableAuditing]
     [AbpMvcAuthorize("Pages.UserHelpInfo")]
-    [IwbZero.Auditing.AuditLog("ϵͳ����")]
-    public class HelpController : IwbControllerBase
+    [CalrivexZero.Auditing.AuditLog("ϵͳ����")]
+    public class HelpController : CalrivexControllerBase
     {
         public HelpController(IRepository<SysHelp> helpRepository) : base(null)
         {
@@ -23,7 +23,7 @@ namespace GartaRix.Controllers
 
         #region ����ҳ��
         [AbpMvcAuthorize("Pages.UserHelpInfo")]
-        [IwbZero.Auditing.AuditLog("ϵͳ����")]
+        [CalrivexZero.Auditing.AuditLog("ϵͳ����")]
         public async Task<ActionResult> Index()
         {
             List<SysHelp> helps = (await HelpRepository.GetAllListAsync()).OrderBy(a => a.Sequence).ToList();

@@ -1,27 +1,19 @@
 using Abp.Auditing;
 using Abp.Domain.Repositories;
-using Abp.Extensions;
-using Abp.IdentityFramework;
 using Abp.Runtime.Caching;
 using Abp.Timing;
 using Abp.Web.Models;
 using Abp.Web.Mvc.Authorization;
 using Abp.Web.Security.AntiForgery;
 using CalrivexZero.Auditing;
-using CalrivexZero.CalrivexZeroException;
-using CalrivexZero.ToolCommon.FileModel;
 using CalrivexZero.ToolCommon.LogHelpers;
 using CalrivexZero.ToolCommon.StringModel;
-using CalrivexZero.ToolCommon.ToolDateTime;
 using CalrivexZero.ToolCommon.ToolString;
 using GartaRix.Authorization.Accounts;
 using GartaRix.Authorization.Roles;
 using GartaRix.Authorization.Users;
 using GartaRix.BaseInfo;
-using GartaRix.BaseSettingConfig;
 using GartaRix.BaseSystem.AuditLog;
-using GartaRix.BaseSystem.ConstDefault;
-using GartaRix.BaseSystem.Module;
 using GartaRix.BaseSystem.Sessions.Dto;
 using Microsoft.AspNet.Identity;
 using System;
@@ -32,7 +24,6 @@ using System.Web;
 using System.Web.Mvc;
 using Castle.Core.Logging;
 using System.IO;
-using CalrivexZero.ToolCommon.Log4netModel;
 
 namespace GartaRix.Controllers
 {
