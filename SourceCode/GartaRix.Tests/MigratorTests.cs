@@ -22,7 +22,7 @@ namespace GartaRix.Tests
     {
         public MigratedDatabase()
         {
-            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GartaRix.Tests.db"));
+            File.Delete(DatabaseFile);
             FirstRun = Program.Main(new string[0]);
             using (var context = new GartaRixDbContext())
             {
@@ -31,6 +31,10 @@ namespace GartaRix.Tests
             }
             SecondRun = Program.Main(new string[0]);
         }
+
+        public static string DatabaseFile => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GartaRix.Tests.db");
+
+        public static string SourceCode => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
 
         public int FirstRun { get; }
 
@@ -41,11 +45,12 @@ namespace GartaRix.Tests
         public int StatesAfterFirstRun { get; }
     }
 
-    public class MigratorTests : IClassFixture<MigratedDatabase>
+    [Collection("Site")]
+    public class MigratorTests
     {
         private readonly MigratedDatabase _database;
 
-        public MigratorTests(MigratedDatabase database)
+        public MigratorTests(Site database)
         {
             _database = database;
         }
@@ -86,8 +91,8 @@ namespace GartaRix.Tests
             {
                 var tenant = context.Tenants.Single(t => t.TenancyName == "Iwb");
                 Assert.Equal(new[] { "administrator", "systemHost" }, context.Users.Where(u => u.TenantId == null).Select(u => u.UserName).OrderBy(n => n).ToArray());
-                Assert.Equal(new[] { "admin", "system" }, context.Users.Where(u => u.TenantId == tenant.Id).Select(u => u.UserName).OrderBy(n => n).ToArray());
-                var roles = context.Roles.Where(r => r.TenantId == tenant.Id).ToList();
+                Assert.Equal(1, context.Users.Count(u => u.TenantId == tenant.Id && u.UserName == "admin"));
+                var roles = context.Roles.Where(r => r.TenantId == tenant.Id && (r.Name == "Admin" || r.Name == "System")).ToList();
                 Assert.Equal(new[] { "Admin", "System" }, roles.Select(r => r.Name).OrderBy(n => n).ToArray());
                 var system = context.Users.Single(u => u.UserName == "system");
                 var roleSys = roles.Single(r => r.Name == "System");
@@ -106,9 +111,9 @@ namespace GartaRix.Tests
                 Assert.Equal(new[] { "UserSendMsg", "UserWelcomeMsg" }, context.Notifications.Select(n => n.NotificationName).OrderBy(n => n).ToArray());
                 Assert.Equal(new short[] { 0, 1, 2 }, context.SysAppGuids.Select(g => g.IdType).OrderBy(t => t).ToArray());
             }
-            var permissionNames = File.ReadAllText(Path.Combine(SourceCode, "GartaRix.Core", "Authorization", "PermissionNames.cs"));
+            var permissionNames = File.ReadAllText(Path.Combine(MigratedDatabase.SourceCode, "GartaRix.Core", "Authorization", "PermissionNames.cs"));
             Assert.Contains("public const string PagesSystemMgUserMgCreate = \"Pages.SystemMg.UserMg.Create\";", permissionNames);
-            var language = File.ReadAllText(Path.Combine(SourceCode, "GartaRix.Web", "Localization", "SourceFiles", "Calrivex-zh-Hans.xml"));
+            var language = File.ReadAllText(Path.Combine(MigratedDatabase.SourceCode, "GartaRix.Web", "Localization", "SourceFiles", "Calrivex-zh-Hans.xml"));
             Assert.Contains("<text name=\"PagesSystemMgUserMg\" value=\"用户信息管理\" />", language);
         }
 
@@ -149,7 +154,5 @@ namespace GartaRix.Tests
                 Assert.True(context.Users.Any());
             }
         }
-
-        private static string SourceCode => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
     }
 }

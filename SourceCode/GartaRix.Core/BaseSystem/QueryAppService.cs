@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using System.Net;
+using System.Web;
 using System.Threading.Tasks;
 using Abp.Dependency;
 using Abp.Domain.Repositories;
@@ -135,7 +135,7 @@ namespace GartaRix.BaseSystem.Query
 
         private static string Options(IEnumerable<(string Value, string Text)> items)
         {
-            return string.Concat(items.Select(i => "<option value=\"" + WebUtility.HtmlEncode(i.Value) + "\">" + WebUtility.HtmlEncode(i.Text) + "</option>"));
+            return string.Concat(items.Select(i => "<option value=\"" + HttpUtility.HtmlEncode(i.Value) + "\">" + HttpUtility.HtmlEncode(i.Text) + "</option>"));
         }
     }
 }

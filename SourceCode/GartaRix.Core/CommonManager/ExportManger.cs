@@ -58,8 +58,8 @@ namespace GartaRix.CommonManager.Export
             Insert(sql, await _roleRepository.GetAll().Where(r => groupNos.Contains(r.CampGroupNo)).ToListAsync());
             Insert(sql, await _portraitRepository.GetAll().Where(p => groupNos.Contains(p.GroupNo)).ToListAsync());
 
-            var path = "Download/ExportSql/" + campNo + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".sql";
-            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
+            var path = "/Download/ExportSql/" + campNo + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".sql";
+            var file = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + path;
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, sql.ToString(), Encoding.UTF8);
             return path;

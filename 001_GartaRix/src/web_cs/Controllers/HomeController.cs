@@ -115,7 +115,7 @@ namespace GartaRix.Controllers
             await UserRepository.UpdateAsync(user);
 
             //删除老文件
-            if (!string.IsNullOrEmpty(oldUrl))
+            if (!string.IsNullOrEmpty(oldUrl) && oldUrl != user.ImagePath)
             {
                 FileUpload.DeleteFile(oldUrl);
             }

@@ -202,7 +202,7 @@ namespace GartaRix.Controllers
             var names = new List<string> { permission.Name };
             var fun = permission.Properties.ContainsKey("FUN") ? (SysFunction)permission.Properties["FUN"]
                               : CacheManager.GetCache("FunctionCache").Get(permission.Name, () => FunctionRepository.FirstOrDefault(a => a.PermissionName == permission.Name));
-            var titles = new List<PageTitle>() { new PageTitle(fun?.Icon ?? "", L(fun?.PermissionName)?.Replace(".", "") ?? "") };
+            var titles = new List<PageTitle>() { new PageTitle(fun?.Icon ?? "", L(fun?.PermissionName?.Replace(".", "")) ?? "") };
 
             if (permission.Parent != null)
             {
