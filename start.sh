@@ -4,6 +4,7 @@
 # starts the MQTT broker (mosquitto) and the engine stand-in, then serves the site.
 set -euo pipefail
 cd "$(dirname "$0")"
+export PATH="$PATH:/usr/sbin"
 DB=SourceCode/GartaRix.Web/App_Data/GartaRix.db
 mono SourceCode/GartaRix.Migrator/bin/GartaRix.Migrator.exe
 sqlite3 "$DB" "UPDATE Sys_Settings SET Value='http://127.0.0.1:5026' WHERE Name='WEENGINEIP'"
