@@ -27,8 +27,6 @@ namespace Abp.Dependency
         object Resolve(Type type);
 
         void Release(object obj);
-
-        bool IsRegistered(Type type);
     }
 
     public interface IIocManager : IIocResolver, IDisposable
@@ -97,10 +95,6 @@ namespace Abp.Dependency
             IocContainer.Release(obj);
         }
 
-        public bool IsRegistered(Type type)
-        {
-            return IocContainer.Kernel.HasComponent(type);
-        }
 
         public void Dispose()
         {

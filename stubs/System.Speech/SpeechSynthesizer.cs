@@ -12,45 +12,17 @@ namespace System.Speech.Synthesis
     /// </summary>
     public sealed class SpeechSynthesizer : IDisposable
     {
-        private int _rate;
-        private int _volume = 100;
         private Stream _output;
 
-        /// <summary>
-        /// 语速 -10 到 10。
-        /// </summary>
-        public int Rate
-        {
-            get { return _rate; }
-            set
-            {
-                if (value < -10 || value > 10)
-                {
-                    throw new ArgumentOutOfRangeException(nameof(value), "Rate must be between -10 and 10.");
-                }
-                _rate = value;
-            }
-        }
+        /// <summary>语速 -10 到 10</summary>
+        public int Rate { get; set; }
 
-        /// <summary>
-        /// 音量 0 到 100。
-        /// </summary>
-        public int Volume
-        {
-            get { return _volume; }
-            set
-            {
-                if (value < 0 || value > 100)
-                {
-                    throw new ArgumentOutOfRangeException(nameof(value), "Volume must be between 0 and 100.");
-                }
-                _volume = value;
-            }
-        }
+        /// <summary>音量 0 到 100</summary>
+        public int Volume { get; set; } = 100;
 
         public void SetOutputToWaveStream(Stream audioDestination)
         {
-            _output = audioDestination ?? throw new ArgumentNullException(nameof(audioDestination));
+            _output = audioDestination;
         }
 
         /// <summary>
@@ -58,10 +30,6 @@ namespace System.Speech.Synthesis
         /// </summary>
         public void Speak(string textToSpeak)
         {
-            if (textToSpeak == null)
-            {
-                throw new ArgumentNullException(nameof(textToSpeak));
-            }
             if (_output == null)
             {
                 return;
@@ -70,7 +38,7 @@ namespace System.Speech.Synthesis
             var start = new ProcessStartInfo
             {
                 FileName = "espeak-ng",
-                Arguments = "--stdout -v cmn -s " + (175 + _rate * 15) + " -a " + (_volume * 2),
+                Arguments = "--stdout -v cmn -s " + (175 + Rate * 15) + " -a " + (Volume * 2),
                 UseShellExecute = false,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -78,16 +46,7 @@ namespace System.Speech.Synthesis
             };
             byte[] wav;
             string error;
-            Process started;
-            try
-            {
-                started = Process.Start(start);
-            }
-            catch (System.ComponentModel.Win32Exception e)
-            {
-                throw new Exception("espeak-ng could not be started: " + e.Message, e);
-            }
-            using (var process = started)
+            using (var process = Process.Start(start))
             {
                 var buffer = new MemoryStream();
                 var outputTask = process.StandardOutput.BaseStream.CopyToAsync(buffer);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Web;
 using Abp.Dependency;
 using Abp.Domain.Repositories;
 using CalrivexZero.Authorization.Base.SystemInfo;
@@ -24,7 +23,7 @@ namespace GartaRix.BaseSystem.AuditLog
         public string GetLogServiceSelectListStrs()
         {
             var names = _logRepository.GetAll().Where(l => l.ServiceName != null).Select(l => l.ServiceName).Distinct().OrderBy(n => n).ToList();
-            return string.Concat(names.Select(n => "<option value=\"" + HttpUtility.HtmlEncode(n) + "\">" + HttpUtility.HtmlEncode(n) + "</option>"));
+            return Query.QueryAppService.Options(names.Select(n => (n, n)));
         }
     }
 }

@@ -133,7 +133,8 @@ namespace GartaRix.BaseSystem.Query
 
         #endregion
 
-        private static string Options(IEnumerable<(string Value, string Text)> items)
+        /// <summary>&lt;option&gt; 字符串</summary>
+        internal static string Options(IEnumerable<(string Value, string Text)> items)
         {
             return string.Concat(items.Select(i => "<option value=\"" + HttpUtility.HtmlEncode(i.Value) + "\">" + HttpUtility.HtmlEncode(i.Text) + "</option>"));
         }

@@ -105,11 +105,6 @@ namespace CalrivexZero.EntityFramework
             CreateOrMigrate(null);
         }
 
-        public virtual void CreateOrMigrateForTenant(TenantBase tenant)
-        {
-            CreateOrMigrate(tenant);
-        }
-
         protected virtual void CreateOrMigrate(TenantBase tenant)
         {
             var nameOrConnectionString = _connectionStringResolver.GetNameOrConnectionString(tenant);
