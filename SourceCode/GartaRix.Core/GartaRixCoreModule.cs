@@ -23,8 +23,7 @@ namespace GartaRix
         {
             Configuration.MultiTenancy.IsEnabled = true;
             Configuration.SettingDefaults[UiThemes.SettingName] = "red";
-            Configuration.SettingDefaults[LocalizationSettingNames.DefaultLanguage] = "zh-Hans";
-            Configuration.Localization.Languages.Add(new LanguageInfo("zh-Hans", "简体中文", "famfamfam-flag-cn", true));
+            Configuration.Localization.Languages.Add(new LanguageInfo("zh-Hans", "简体中文", true));
             Configuration.Localization.Sources.Add(new DictionaryBasedLocalizationSource("CalrivexZero"));
             var localizationDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localization", "SourceFiles");
             if (Directory.Exists(localizationDirectory))

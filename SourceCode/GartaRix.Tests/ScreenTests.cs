@@ -100,6 +100,8 @@ namespace GartaRix.Tests
             Assert.Equal("RIFF", Encoding.ASCII.GetString(wave.Bytes, 0, 4));
             Assert.Equal("WAVE", Encoding.ASCII.GetString(wave.Bytes, 8, 4));
             Assert.True(wave.Bytes.Length > 20000);
+            // 没有文字时朗读失败：这个请求得到空的应答，站点继续应答下面的请求
+            Assert.Empty(screen.Get("/ExerciseV2/Voice").Bytes);
 
             var admin = _site.SignIn("admin");
             Assert.Equal("/Exercise/SelectCampAll", admin.Get("/Exercise/ExportSql").Location);

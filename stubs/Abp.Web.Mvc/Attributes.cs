@@ -32,13 +32,7 @@ namespace Abp.Web.Models
     {
         public WrapResultAttribute(bool wrapOnSuccess = true, bool wrapOnError = true)
         {
-            WrapOnSuccess = wrapOnSuccess;
-            WrapOnError = wrapOnError;
         }
-
-        public bool WrapOnSuccess { get; }
-
-        public bool WrapOnError { get; }
     }
 
     public class DontWrapResultAttribute : WrapResultAttribute

@@ -15,17 +15,14 @@ namespace Abp.Authorization
     /// <summary>权限树的节点</summary>
     public class Permission
     {
-        public Permission(string name, string displayName = null, Permission parent = null)
+        public Permission(string name, Permission parent = null)
         {
             Name = name;
-            DisplayName = displayName;
             Parent = parent;
             parent?.Children.Add(this);
         }
 
         public string Name { get; }
-
-        public string DisplayName { get; }
 
         public Permission Parent { get; }
 
@@ -66,10 +63,6 @@ namespace Abp.Application.Navigation
 
     public class UserMenu
     {
-        public string Name { get; set; }
-
-        public string DisplayName { get; set; }
-
         public IList<UserMenuItem> Items { get; } = new List<UserMenuItem>();
     }
 

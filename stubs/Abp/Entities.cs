@@ -21,35 +21,16 @@ namespace Abp.Domain.Entities
         public virtual TPrimaryKey Id { get; set; }
     }
 
-    public abstract class Entity : Entity<int>
-    {
-    }
-
     /// <summary>软删除</summary>
     public interface ISoftDelete
     {
         bool IsDeleted { get; set; }
     }
-
-    public interface IMayHaveTenant
-    {
-        int? TenantId { get; set; }
-    }
-
-    public interface IMustHaveTenant
-    {
-        int TenantId { get; set; }
-    }
 }
 
 namespace Abp.Domain.Entities.Auditing
 {
-    public interface IHasCreationTime
-    {
-        DateTime CreationTime { get; set; }
-    }
-
-    public abstract class CreationAuditedEntity<TPrimaryKey> : Entity<TPrimaryKey>, IHasCreationTime
+    public abstract class CreationAuditedEntity<TPrimaryKey> : Entity<TPrimaryKey>
     {
         protected CreationAuditedEntity()
         {
@@ -72,9 +53,5 @@ namespace Abp.Domain.Entities.Auditing
         public virtual long? DeleterUserId { get; set; }
 
         public virtual DateTime? DeletionTime { get; set; }
-    }
-
-    public abstract class FullAuditedEntity : FullAuditedEntity<int>
-    {
     }
 }

@@ -12,11 +12,10 @@ namespace Abp.Localization
 {
     public class LanguageInfo
     {
-        public LanguageInfo(string name, string displayName, string icon = null, bool isDefault = false, bool isDisabled = false)
+        public LanguageInfo(string name, string displayName, bool isDefault = false, bool isDisabled = false)
         {
             Name = name;
             DisplayName = displayName;
-            Icon = icon;
             IsDefault = isDefault;
             IsDisabled = isDisabled;
         }
@@ -24,8 +23,6 @@ namespace Abp.Localization
         public string Name { get; }
 
         public string DisplayName { get; }
-
-        public string Icon { get; }
 
         public bool IsDefault { get; }
 

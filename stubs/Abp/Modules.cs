@@ -66,10 +66,6 @@ namespace Abp.Modules
         public virtual void PostInitialize()
         {
         }
-
-        public virtual void Shutdown()
-        {
-        }
     }
 }
 
@@ -134,10 +130,6 @@ namespace Abp
 
         public void Dispose()
         {
-            for (var i = _modules.Count - 1; i >= 0; i--)
-            {
-                _modules[i].Shutdown();
-            }
             _modules.Clear();
             IocManager.Dispose();
         }

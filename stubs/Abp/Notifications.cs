@@ -10,11 +10,7 @@ namespace Abp.Notifications
 {
     public enum NotificationSeverity : byte
     {
-        Info = 0,
-        Success = 1,
-        Warn = 2,
-        Error = 3,
-        Fatal = 4
+        Info = 0
     }
 
     /// <summary>通知定义</summary>
@@ -30,7 +26,7 @@ namespace Abp.Notifications
     }
 
     [Table("Sys_NotificationTenants")]
-    public class TenantNotificationInfo : CreationAuditedEntity<Guid>, IMayHaveTenant
+    public class TenantNotificationInfo : CreationAuditedEntity<Guid>
     {
         public virtual int? TenantId { get; set; }
 
@@ -43,7 +39,7 @@ namespace Abp.Notifications
     }
 
     [Table("Sys_NotificationUsers")]
-    public class UserNotificationInfo : Entity<Guid>, IHasCreationTime, IMayHaveTenant
+    public class UserNotificationInfo : Entity<Guid>
     {
         public virtual int? TenantId { get; set; }
 
@@ -57,7 +53,7 @@ namespace Abp.Notifications
     }
 
     [Table("Sys_NotificationSubscriptions")]
-    public class NotificationSubscriptionInfo : CreationAuditedEntity<Guid>, IMayHaveTenant
+    public class NotificationSubscriptionInfo : CreationAuditedEntity<Guid>
     {
         public virtual int? TenantId { get; set; }
 
@@ -84,7 +80,6 @@ namespace Abp.Localization
 
 namespace Abp.MultiTenancy
 {
-    [Flags]
     public enum MultiTenancySides
     {
         Tenant = 1,

@@ -11,8 +11,6 @@ namespace Abp.Runtime.Caching
 {
     public interface ICache
     {
-        string Name { get; }
-
         TValue Get<TValue>(string key, Func<TValue> factory);
 
         Task ClearAsync();
@@ -28,13 +26,6 @@ namespace Abp.Runtime.Caching
     public class InMemoryCache : ICache
     {
         private readonly ConcurrentDictionary<string, object> _items = new ConcurrentDictionary<string, object>();
-
-        public InMemoryCache(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
 
         public TValue Get<TValue>(string key, Func<TValue> factory)
         {
@@ -59,7 +50,7 @@ namespace Abp.Runtime.Caching
 
         public ICache GetCache(string name)
         {
-            return _caches.GetOrAdd(name, n => new InMemoryCache(n));
+            return _caches.GetOrAdd(name, n => new InMemoryCache());
         }
     }
 }
@@ -77,13 +68,10 @@ namespace Abp.Runtime.Session
 
     public class UserIdentifier
     {
-        public UserIdentifier(int? tenantId, long userId)
+        public UserIdentifier(long userId)
         {
-            TenantId = tenantId;
             UserId = userId;
         }
-
-        public int? TenantId { get; }
 
         public long UserId { get; }
     }
@@ -92,7 +80,7 @@ namespace Abp.Runtime.Session
     {
         public static UserIdentifier ToUserIdentifier(this IAbpSession session)
         {
-            return session.UserId == null ? null : new UserIdentifier(session.TenantId, session.UserId.Value);
+            return session.UserId == null ? null : new UserIdentifier(session.UserId.Value);
         }
     }
 }
@@ -121,7 +109,6 @@ namespace Abp.Threading
 namespace Abp.UI
 {
     /// <summary>显示给用户的错误</summary>
-    [Serializable]
     public class UserFriendlyException : Exception
     {
         public UserFriendlyException(string message)

@@ -16,7 +16,6 @@ namespace Abp.Domain.Uow
 
     public interface IActiveUnitOfWork
     {
-        void SaveChanges();
     }
 
     public interface IUnitOfWorkManager

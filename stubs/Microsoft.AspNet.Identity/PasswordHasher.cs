@@ -48,15 +48,6 @@ namespace Microsoft.AspNet.Identity
 
     public class IdentityResult
     {
-        public IdentityResult(params string[] errors)
-        {
-            errors = errors ?? new string[0];
-            Errors = errors;
-            Succeeded = errors.Length == 0;
-        }
-
-        public static IdentityResult Success { get; } = new IdentityResult();
-
         public bool Succeeded { get; }
 
         public IEnumerable<string> Errors { get; }

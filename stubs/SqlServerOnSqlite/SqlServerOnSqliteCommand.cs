@@ -184,10 +184,6 @@ namespace SqlServerOnSqlite
             {
                 parameter.DbType = DbType.Guid;
             }
-            else if (value is byte[])
-            {
-                parameter.DbType = DbType.Binary;
-            }
             else if (value is bool)
             {
                 parameter.DbType = DbType.Boolean;
@@ -199,10 +195,6 @@ namespace SqlServerOnSqlite
             else if (value is long || value is int || value is short || value is byte)
             {
                 parameter.DbType = DbType.Int64;
-            }
-            else if (value is double || value is float)
-            {
-                parameter.DbType = DbType.Double;
             }
         }
     }

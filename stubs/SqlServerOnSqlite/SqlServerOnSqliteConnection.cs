@@ -17,12 +17,6 @@ namespace SqlServerOnSqlite
             Inner.StateChange += (sender, e) => OnStateChange(e);
         }
 
-        public SqlServerOnSqliteConnection(string connectionString)
-            : this()
-        {
-            ConnectionString = connectionString;
-        }
-
         public SqliteConnection Inner { get; }
 
         public string FilePath { get; private set; }

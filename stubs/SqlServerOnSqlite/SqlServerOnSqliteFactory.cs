@@ -1,6 +1,5 @@
 // Stand-in for SQL Server on SQLite (not a real SQL Server): ADO.NET factory registered under the invariant name "SqlServerOnSqlite".
 using System.Data.Common;
-using Mono.Data.Sqlite;
 
 namespace SqlServerOnSqlite
 {
@@ -11,21 +10,6 @@ namespace SqlServerOnSqlite
         public override DbConnection CreateConnection()
         {
             return new SqlServerOnSqliteConnection();
-        }
-
-        public override DbCommand CreateCommand()
-        {
-            return new SqlServerOnSqliteCommand();
-        }
-
-        public override DbParameter CreateParameter()
-        {
-            return new SqliteParameter();
-        }
-
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder()
-        {
-            return new DbConnectionStringBuilder();
         }
     }
 }

@@ -61,11 +61,6 @@ namespace SqlServerOnSqlite
             File.Create(GetPath(connection)).Dispose();
         }
 
-        protected override void DbDeleteDatabase(DbConnection connection, int? commandTimeout, StoreItemCollection storeItemCollection)
-        {
-            File.Delete(GetPath(connection));
-        }
-
         private static string GetPath(DbConnection connection)
         {
             var path = SqlServerOnSqliteConnection.ResolvePath(connection.ConnectionString);

@@ -44,7 +44,6 @@ namespace SqlServerOnSqlite
             text = DropSchemas(text);
 
             text = Regex.Replace(text, @"\bINSERT\s+(?!INTO\b)", "INSERT INTO ", Options);
-            text = Regex.Replace(text, @"(?<!\bON\s+)\bDELETE\s+(?!FROM\b)", "DELETE FROM ", Options);
             if (Regex.IsMatch(text, @"^UPDATE\b", Options) || Regex.IsMatch(text, @"^INSERT\b.*\bVALUES\b", Options | RegexOptions.Singleline))
             {
                 // EF's "INSERT ... VALUES (...)" or "UPDATE ... WHERE (...)" followed by a SELECT of generated values.
@@ -56,14 +55,10 @@ namespace SqlServerOnSqlite
             // Types: an identity key becomes INTEGER, which the table's PRIMARY KEY turns into the rowid.
             text = Regex.Replace(text, @"\[?\b(?:int|bigint)\b\]?\s+NOT\s+NULL\s+IDENTITY(?:\s*\(\s*\d+\s*,\s*\d+\s*\))?", "INTEGER NOT NULL", Options);
             text = Regex.Replace(text, @"\s*\(\s*max\s*\)", "", Options);
-            text = Regex.Replace(text, @"\s+(?:NON)?CLUSTERED\b", "", Options);
             text = Regex.Replace(text, @"(?<![\w.])0x(?<hex>[0-9a-f]*)\b", m =>
                 "X'" + (m.Groups["hex"].Length % 2 == 1 ? "0" : "") + m.Groups["hex"].Value + "'", Options);
 
             text = TopToLimit(text);
-            text = Regex.Replace(text, @"\bOFFSET\s+(?<skip>\S+?)\s+ROWS\s+FETCH\s+NEXT\s+(?<take>\S+?)\s+ROWS\s+ONLY\b", "LIMIT ${take} OFFSET ${skip}", Options);
-            text = Regex.Replace(text, @"\bOFFSET\s+(?<skip>\S+?)\s+ROWS\b", "LIMIT -1 OFFSET ${skip}", Options);
-
             return Regex.Replace(text, "\u0001(\\d+)\u0001", m => literals[int.Parse(m.Groups[1].Value)]);
         }
 
@@ -139,16 +134,16 @@ namespace SqlServerOnSqlite
             return text;
         }
 
-        // SELECT [DISTINCT] TOP (n) ... becomes SELECT [DISTINCT] ... LIMIT n at the end of that same SELECT.
+        // SELECT TOP (n) ... becomes SELECT ... LIMIT n at the end of that same SELECT.
         private static string TopToLimit(string text)
         {
-            var top = new Regex(@"\bSELECT(?<distinct>\s+DISTINCT)?\s+TOP\s*(?:\((?<count>[^()]*)\)|(?<count>\d+))\s*", Options);
+            var top = new Regex(@"\bSELECT\s+TOP\s*(?:\((?<count>[^()]*)\)|(?<count>\d+))\s*", Options);
             Match m;
             while ((m = top.Match(text)).Success)
             {
                 var start = m.Index + m.Length;
                 var end = EndOfSelect(text, start);
-                text = text.Substring(0, m.Index) + "SELECT" + m.Groups["distinct"].Value + " "
+                text = text.Substring(0, m.Index) + "SELECT "
                     + text.Substring(start, end - start).TrimEnd() + " LIMIT " + m.Groups["count"].Value.Trim()
                     + (end < text.Length ? " " : "") + text.Substring(end);
             }

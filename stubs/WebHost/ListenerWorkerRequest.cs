@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
-using Microsoft.Win32.SafeHandles;
 
 namespace WebHost
 {
@@ -19,8 +18,6 @@ namespace WebHost
         readonly string rawUrl;
         readonly string path;
         readonly string query;
-        readonly string filePath;
-        readonly string pathInfo;
         readonly byte[] body;
         readonly string[] knownHeaders = new string[RequestHeaderMaximum];
         readonly string[][] unknownHeaders;
@@ -39,7 +36,6 @@ namespace WebHost
             int q = rawUrl.IndexOf('?');
             path = Uri.UnescapeDataString(q < 0 ? rawUrl : rawUrl.Substring(0, q));
             query = q < 0 ? string.Empty : rawUrl.Substring(q + 1);
-            SplitPathInfo(path, out filePath, out pathInfo);
 
             var unknown = new List<string[]>();
             foreach (string name in request.Headers.AllKeys)
@@ -69,25 +65,6 @@ namespace WebHost
                 knownHeaders[HeaderContentLength] = body.Length.ToString();
                 knownHeaders[HeaderTransferEncoding] = null;
             }
-        }
-
-        // "/Service.asmx/Method" -> file "/Service.asmx" + path info "/Method"; anything else has no path info.
-        void SplitPathInfo(string uriPath, out string file, out string info)
-        {
-            int slash = uriPath.IndexOf('/', 1);
-            while (slash > 0)
-            {
-                string candidate = uriPath.Substring(0, slash);
-                if (candidate.LastIndexOf('.') > candidate.LastIndexOf('/') && File.Exists(MapPath(candidate)))
-                {
-                    file = candidate;
-                    info = uriPath.Substring(slash);
-                    return;
-                }
-                slash = uriPath.IndexOf('/', slash + 1);
-            }
-            file = uriPath;
-            info = string.Empty;
         }
 
         public void Fail()
@@ -131,27 +108,12 @@ namespace WebHost
 
         public override string GetFilePath()
         {
-            return filePath;
+            return path;
         }
 
         public override string GetPathInfo()
         {
-            return pathInfo;
-        }
-
-        public override string GetAppPath()
-        {
-            return appPath;
-        }
-
-        public override string GetAppPathTranslated()
-        {
-            return appPhysicalPath;
-        }
-
-        public override string GetFilePathTranslated()
-        {
-            return MapPath(filePath);
+            return string.Empty;
         }
 
         public override string MapPath(string virtualPath)
@@ -234,32 +196,6 @@ namespace WebHost
             return body;
         }
 
-        public override int GetPreloadedEntityBody(byte[] buffer, int offset)
-        {
-            Buffer.BlockCopy(body, 0, buffer, offset, body.Length);
-            return body.Length;
-        }
-
-        public override int GetPreloadedEntityBodyLength()
-        {
-            return body.Length;
-        }
-
-        public override int GetTotalEntityBodyLength()
-        {
-            return body.Length;
-        }
-
-        public override int ReadEntityBody(byte[] buffer, int size)
-        {
-            return 0;
-        }
-
-        public override int ReadEntityBody(byte[] buffer, int offset, int size)
-        {
-            return 0;
-        }
-
         // Response
 
         public override void SendStatus(int statusCode, string statusDescription)
@@ -328,14 +264,6 @@ namespace WebHost
         public override void SendResponseFromFile(string filename, long offset, long length)
         {
             using (var file = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            {
-                SendFile(file, offset, length);
-            }
-        }
-
-        public override void SendResponseFromFile(IntPtr handle, long offset, long length)
-        {
-            using (var file = new FileStream(new SafeFileHandle(handle, false), FileAccess.Read))
             {
                 SendFile(file, offset, length);
             }

@@ -17,7 +17,7 @@ namespace WebHost
                 return 2;
             }
             string webRoot = Path.GetFullPath(args[0]);
-            string port = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("GARTARIX_PORT") ?? "5000";
+            string port = args.Length > 1 ? args[1] : "5000";
             string prefix = "http://127.0.0.1:" + int.Parse(port) + "/";
             CopySelfToBin(webRoot);
 

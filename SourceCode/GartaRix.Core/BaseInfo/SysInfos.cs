@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Abp.Domain.Entities;
 using Abp.Domain.Entities.Auditing;
 
 namespace GartaRix.BaseInfo
@@ -9,7 +8,7 @@ namespace GartaRix.BaseInfo
     /// 附件信息
     /// </summary>
     [Table("Sys_AttachFiles")]
-    public class SysAttachFile : FullAuditedEntity<int>, IMustHaveTenant
+    public class SysAttachFile : FullAuditedEntity<int>
     {
         public virtual int TenantId { get; set; }
 

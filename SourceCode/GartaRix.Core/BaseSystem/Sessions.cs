@@ -15,19 +15,9 @@ namespace GartaRix.BaseSystem.Sessions.Dto
     [AutoMapFrom(typeof(User))]
     public class UserLoginInfoDto
     {
-        public long Id { get; set; }
-
         public string Name { get; set; }
 
         public string UserName { get; set; }
-
-        public string EmailAddress { get; set; }
-
-        public string PhoneNumber { get; set; }
-
-        public string ImagePath { get; set; }
-
-        public int UserType { get; set; }
 
         public int AccountType { get; set; }
     }
@@ -35,11 +25,7 @@ namespace GartaRix.BaseSystem.Sessions.Dto
     [AutoMapFrom(typeof(Tenant))]
     public class TenantLoginInfoDto
     {
-        public int Id { get; set; }
-
         public string TenancyName { get; set; }
-
-        public string Name { get; set; }
     }
 
     public class GetCurrentLoginInformationsOutput
@@ -106,13 +92,8 @@ namespace GartaRix.Authorization.Accounts
         {
             return new UserLoginInfoDto
             {
-                Id = session.UserId ?? 0,
                 Name = session.RealName,
                 UserName = session.UserName,
-                EmailAddress = session.EmailAddress,
-                PhoneNumber = session.PhoneNumber,
-                ImagePath = session.AvatarImagePath,
-                UserType = session.UserType ?? 0,
                 AccountType = session.AccountType ?? 0
             };
         }

@@ -12,7 +12,6 @@ namespace CalrivexZero.Auditing
     /// <summary>
     /// 记录操作日志：标记的 Action 每调用一次写一条 Sys_AuditLogs（Action 上的覆盖控制器上的）
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class AuditLogAttribute : ActionFilterAttribute
     {
         private const string WatchKey = "CalrivexZero.AuditLog.Watch";

@@ -57,7 +57,7 @@ namespace CalrivexZero.Authorization
             {
                 var index = function.PermissionName.LastIndexOf('.');
                 permissions.TryGetValue(index < 0 ? "" : function.PermissionName.Substring(0, index), out var parent);
-                var permission = new Permission(function.PermissionName, function.FunctionName, parent);
+                var permission = new Permission(function.PermissionName, parent);
                 permission.Properties["FUN"] = function;
                 permissions[function.PermissionName] = permission;
             }
@@ -120,7 +120,7 @@ namespace CalrivexZero.Authorization
 
         public Task<UserMenu> GetMenuAsync(string menuName, UserIdentifier user)
         {
-            var menu = new UserMenu { Name = menuName, DisplayName = menuName };
+            var menu = new UserMenu();
             var granted = user == null ? new HashSet<string>() : _permissionChecker.GetGrantedPermissions(user.UserId);
             var root = _permissionManager.GetPermissionOrNull("Pages");
             if (root != null)

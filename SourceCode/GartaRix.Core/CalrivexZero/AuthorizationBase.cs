@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Abp.Domain.Entities;
 using Abp.Domain.Entities.Auditing;
 
 namespace CalrivexZero.Authorization.Base
@@ -7,7 +6,7 @@ namespace CalrivexZero.Authorization.Base
     /// <summary>
     /// 角色基类
     /// </summary>
-    public abstract class RoleBase : FullAuditedEntity<int>, IMayHaveTenant
+    public abstract class RoleBase : FullAuditedEntity<int>
     {
         public virtual int? TenantId { get; set; }
 
@@ -31,7 +30,7 @@ namespace CalrivexZero.Authorization.Base
     /// <summary>
     /// 用户基类
     /// </summary>
-    public abstract class UserBase : FullAuditedEntity<long>, IMayHaveTenant
+    public abstract class UserBase : FullAuditedEntity<long>
     {
         public virtual int? TenantId { get; set; }
 

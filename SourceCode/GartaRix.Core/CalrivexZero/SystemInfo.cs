@@ -23,7 +23,7 @@ namespace CalrivexZero.Authorization.Base.SystemInfo
     /// 系统配置信息
     /// </summary>
     [Table("Sys_Settings")]
-    public class SysSetting : CreationAuditedEntity<long>, IMayHaveTenant
+    public class SysSetting : CreationAuditedEntity<long>
     {
         public SysSetting()
         {
@@ -62,7 +62,7 @@ namespace CalrivexZero.Authorization.Base.SystemInfo
     /// 系统操作日志
     /// </summary>
     [Table("Sys_AuditLogs")]
-    public class SysLog : Entity<long>, IMustHaveTenant
+    public class SysLog : Entity<long>
     {
         public virtual int TenantId { get; set; }
 

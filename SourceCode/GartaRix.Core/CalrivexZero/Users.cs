@@ -7,7 +7,7 @@ using Abp.Domain.Entities.Auditing;
 namespace CalrivexZero.Authorization.Base.Users
 {
     [Table("Sys_UserRoles")]
-    public class UserRole : CreationAuditedEntity<long>, IMayHaveTenant
+    public class UserRole : CreationAuditedEntity<long>
     {
         public UserRole()
         {
@@ -28,7 +28,7 @@ namespace CalrivexZero.Authorization.Base.Users
     }
 
     [Table("Sys_UserLogins")]
-    public class UserLogin : Entity<long>, IMayHaveTenant
+    public class UserLogin : Entity<long>
     {
         public virtual int? TenantId { get; set; }
 
@@ -42,7 +42,7 @@ namespace CalrivexZero.Authorization.Base.Users
     }
 
     [Table("Sys_UserClaims")]
-    public class UserClaim : CreationAuditedEntity<long>, IMayHaveTenant
+    public class UserClaim : CreationAuditedEntity<long>
     {
         public virtual int? TenantId { get; set; }
 
@@ -55,7 +55,7 @@ namespace CalrivexZero.Authorization.Base.Users
     }
 
     [Table("Sys_UserLoginAttempts")]
-    public class UserLoginAttempt : Entity<long>, IHasCreationTime, IMayHaveTenant
+    public class UserLoginAttempt : Entity<long>
     {
         public virtual int? TenantId { get; set; }
 
@@ -96,7 +96,7 @@ namespace CalrivexZero.Authorization.Base.Users
 namespace CalrivexZero.Authorization.Base.Roles
 {
     [Table("Sys_RoleClaims")]
-    public class RoleClaim : CreationAuditedEntity<long>, IMayHaveTenant
+    public class RoleClaim : CreationAuditedEntity<long>
     {
         public virtual int? TenantId { get; set; }
 
@@ -122,7 +122,7 @@ namespace CalrivexZero.Authorization.Base.Permissions
     /// 权限设置（用户或角色）
     /// </summary>
     [Table("Sys_Permissions")]
-    public class PermissionSetting : CreationAuditedEntity<long>, IMayHaveTenant
+    public class PermissionSetting : CreationAuditedEntity<long>
     {
         public virtual int? TenantId { get; set; }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Abp.AutoMapper;
 using GartaRix.TrainingCamp;
@@ -38,19 +37,7 @@ namespace GartaRix.TrainingCamp.Dto
 
         public string Name { get; set; }
 
-        public string Description { get; set; }
-
         public int CampState { get; set; }
-
-        public string PackageNo { get; set; }
-
-        public DateTime? StartTime { get; set; }
-
-        public DateTime? EndTime { get; set; }
-
-        public string AssessRoleNames { get; set; }
-
-        public string Address { get; set; }
     }
 
     /// <summary>小组得分</summary>
@@ -79,17 +66,11 @@ namespace GartaRix.TrainingCampGroup.Dto
     {
         public string Id { get; set; }
 
-        public string CampNo { get; set; }
-
         public string CampInfoName { get; set; }
 
         public string GroupName { get; set; }
 
         public int CampGroupState { get; set; }
-
-        public int Sort { get; set; }
-
-        public string RunningInfo { get; set; }
     }
 }
 

@@ -546,25 +546,7 @@ namespace GartaRix.Migrations
         {
             public a(T1 id, T2 item1, T3 item2, T4 item3, T5 creationTime, T6 creatorUserId)
             {
-                Id = id;
-                Item1 = item1;
-                Item2 = item2;
-                Item3 = item3;
-                CreationTime = creationTime;
-                CreatorUserId = creatorUserId;
             }
-
-            public T1 Id { get; }
-
-            public T2 Item1 { get; }
-
-            public T3 Item2 { get; }
-
-            public T4 Item3 { get; }
-
-            public T5 CreationTime { get; }
-
-            public T6 CreatorUserId { get; }
         }
     }
 }

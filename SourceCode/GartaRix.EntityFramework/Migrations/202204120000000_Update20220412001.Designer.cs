@@ -1,10 +1,8 @@
 namespace GartaRix.Migrations
 {
-    using System.CodeDom.Compiler;
     using System.Data.Entity.Migrations.Infrastructure;
     using System.Resources;
 
-    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
     public sealed partial class Update20220412001 : IMigrationMetadata
     {
         private readonly ResourceManager Resources = new ResourceManager(typeof(Update20220412001));

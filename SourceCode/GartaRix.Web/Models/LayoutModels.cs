@@ -31,14 +31,11 @@ namespace GartaRix.Models.Layout
         {
             UserName = session.UserName;
             RealName = session.RealName;
-            AvatarImagePath = session.AvatarImagePath;
         }
 
         public string UserName { get; }
 
         public string RealName { get; }
-
-        public string AvatarImagePath { get; }
     }
 
     public class SideBarNavViewModel

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading;
 using System.Web;
-using Abp.Dependency;
 using Abp.Domain.Uow;
 using Abp.MultiTenancy;
 using Abp.Runtime.Session;
@@ -61,7 +60,7 @@ namespace CalrivexZero.Runtime.Session
     /// <summary>
     /// 登录凭证的名称为用户编号，用户信息（含租户）从 Sys_Users 读取
     /// </summary>
-    public class CalrivexSession<TUser> : ICalrivexSession, ITransientDependency where TUser : UserBase
+    public class CalrivexSession<TUser> : ICalrivexSession where TUser : UserBase
     {
         private readonly IUnitOfWorkManager _unitOfWorkManager;
         private readonly IRepository<TUser, long> _userRepository;
