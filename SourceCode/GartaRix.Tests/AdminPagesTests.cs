@@ -87,16 +87,19 @@ namespace GartaRix.Tests
         public void KindEditorUploadFile_stores_files_and_clamps_the_size()
         {
             var admin = _site.SignIn("admin");
-            string Upload(int bytes)
+            string Upload(int bytes, string name = "a.zip", string dir = "image")
             {
-                var form = new MultipartFormDataContent { { new ByteArrayContent(new byte[bytes]), "imgFile", "a.bin" } };
-                return admin.Post("/BaseSystem/KindEditorUploadFile", form).Text;
+                var form = new MultipartFormDataContent { { new ByteArrayContent(new byte[bytes]), "imgFile", name } };
+                return admin.Post("/BaseSystem/KindEditorUploadFile?dir=" + dir, form).Text;
             }
             var stored = Upload(10);
             Assert.Contains("\"error\":0", stored);
             var url = Regex.Match(stored, "\"url\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Equal(10, new System.IO.FileInfo(System.IO.Path.Combine(_site.Root, url)).Length);
             Assert.Contains("请选择要上传的文件", admin.Post("/BaseSystem/KindEditorUploadFile", "").Text);
+            Assert.Contains("不允许上传aspx类型的文件", Upload(10, "a.aspx"));
+            Assert.Contains("文件上传失败", Upload(10, "b.zip", "../.."));
+            Assert.Empty(System.IO.Directory.GetFiles(_site.Root, "*_b.zip", System.IO.SearchOption.AllDirectories));
 
             foreach (var (setting, accepted, refused) in new[] { ("0", 1048575, "1M"), ("abc", 10485759, "10M"), ("500", 11534336, null) })
             {

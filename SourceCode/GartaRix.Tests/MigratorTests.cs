@@ -28,6 +28,9 @@ namespace GartaRix.Tests
             {
                 SettingsAfterFirstRun = context.Settings.Count();
                 StatesAfterFirstRun = context.SysStates.Count();
+                context.Settings.Single(s => s.Name == "SYSTEMNAME").Value = "改过的名称";
+                context.SysAppGuids.Single(g => g.IdType == 1).LastId = 100500;
+                context.SaveChanges();
             }
             SecondRun = Program.Main(new string[0]);
         }
@@ -105,6 +108,8 @@ namespace GartaRix.Tests
 
                 Assert.Equal("111222", context.Settings.Single(s => s.Name == "SYSTEMUSERPASSWORD").Value);
                 Assert.Equal(_database.SettingsAfterFirstRun, context.Settings.Count());
+                Assert.Equal("改过的名称", context.Settings.Single(s => s.Name == "SYSTEMNAME").Value);
+                Assert.Equal(100500, context.SysAppGuids.Single(g => g.IdType == 1).LastId);
                 Assert.Equal(context.Settings.Count(), context.Settings.Select(s => s.Name).Distinct().Count());
                 Assert.Equal(_database.StatesAfterFirstRun, context.SysStates.Count());
                 Assert.Equal("运行中", context.SysStates.Single(s => s.TableName == "Camp" && s.ColumnName == "State" && s.CodeValue == "3").DisplayValue);

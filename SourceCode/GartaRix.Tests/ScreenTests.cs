@@ -83,6 +83,11 @@ namespace GartaRix.Tests
             Assert.Contains("data-id=\"RUN\"", screen.Get("/Play/IndexWithScore/1").Text);
             Assert.Contains("等待演练开始", screen.Get("/ExerciseV2/Play/WAIT").Text);
             Assert.Equal("/Exercise/SelectCamp", _site.Browser().Get("/Play").Location);
+            screen.Get("/ExerciseV2/Manual/RUN");
+            foreach (var page in new[] { "/ExerciseV2/Specialist/1", "/ExerciseV2/Play/1", "/ExerciseV2/PlayWithScore/1", "/ExerciseV2/Manual" })
+            {
+                Assert.Contains("data-id=\"S-G\"", screen.Get(page).Text);
+            }
         }
 
         [Fact]
@@ -100,8 +105,11 @@ namespace GartaRix.Tests
             Assert.Equal("RIFF", Encoding.ASCII.GetString(wave.Bytes, 0, 4));
             Assert.Equal("WAVE", Encoding.ASCII.GetString(wave.Bytes, 8, 4));
             Assert.True(wave.Bytes.Length > 20000);
-            // 没有文字时朗读失败：这个请求得到空的应答，站点继续应答下面的请求
-            Assert.Empty(screen.Get("/ExerciseV2/Voice").Bytes);
+            // 没有文字时朗读失败：请求得到错误应答，站点继续应答下面的请求
+            Assert.Equal(HttpStatusCode.InternalServerError, screen.Get("/ExerciseV2/Voice").Status);
+            Assert.Equal(HttpStatusCode.InternalServerError, screen.Get("/Exercise/Voice").Status);
+            Assert.StartsWith("/Account/Login", screen.Get("/Exercise/ExportSql/RUN").Location);
+            Assert.StartsWith("/Account/Login", screen.Get("/ExerciseV2/ExportSql/RUN").Location);
 
             var admin = _site.SignIn("admin");
             Assert.Equal("/Exercise/SelectCampAll", admin.Get("/Exercise/ExportSql").Location);

@@ -74,7 +74,7 @@ namespace GartaRix.Tests
             }
         }
 
-        /// <summary>租户 Iwb 的新用户（密码 111222），并直接授予权限</summary>
+        /// <summary>租户 Iwb 的新用户（默认密码），并直接授予权限</summary>
         public static void AddUser(string userName, int userType, int accountType, params string[] permissions)
         {
             Db(c =>
@@ -97,7 +97,7 @@ namespace GartaRix.Tests
         public Browser SignIn(string userName, string tenancyName = "Iwb")
         {
             var browser = Browser();
-            var response = browser.Post("/Account/Login", "tenancyName=" + tenancyName + "&userName=" + userName + "&password=111222");
+            var response = browser.Post("/Account/Login", "tenancyName=" + tenancyName + "&userName=" + userName + "&password=" + User.DefaultPassword);
             Assert.Equal(HttpStatusCode.Found, response.Status);
             return browser;
         }

@@ -27,7 +27,8 @@ namespace GartaRix.Tests
             var browser = _site.Browser();
             Assert.Equal("/Account/Login?ReturnUrl=%2F", browser.Get("/").Location);
             Assert.Contains("用户名或密码错误", browser.Post("/Account/Login", "tenancyName=Iwb&userName=admin&password=111").Text);
-            Assert.Equal("/", browser.Post("/Account/Login", "tenancyName=Iwb&userName=admin&password=111222").Location);
+            // 种子用户的密码来自配置 DefaultPassword（测试的 App.config：333444）
+            Assert.Equal("/", browser.Post("/Account/Login", "tenancyName=Iwb&userName=admin&password=333444").Location);
             Assert.Contains("(admin)", browser.Get("/").Text);
             Assert.Equal(HttpStatusCode.Found, browser.Get("/Account/Logout").Status);
             Assert.StartsWith("/Account/Login", browser.Get("/Home/UserProfile").Location);

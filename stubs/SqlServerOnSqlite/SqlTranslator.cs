@@ -31,7 +31,9 @@ namespace SqlServerOnSqlite
                 var drop = Regex.Match(text, @"\bALTER\s+TABLE\s+" + Table + @"\s+DROP\s+COLUMN\s+" + Part, Options);
                 text = drop.Success ? drop.Value : "";
             }
-            if (Regex.IsMatch(text, @"^ALTER\s+TABLE\s+" + Table + @"\s+(ADD\s+CONSTRAINT|DROP\s+CONSTRAINT|ALTER\s+COLUMN)\b", Options))
+            // SQLite has no constraints to alter and no stored procedures: these statements are skipped.
+            if (Regex.IsMatch(text, @"^ALTER\s+TABLE\s+" + Table + @"\s+(ADD\s+CONSTRAINT|DROP\s+CONSTRAINT|ALTER\s+COLUMN)\b", Options)
+                || Regex.IsMatch(text, @"^(CREATE|DROP)\s+PROCEDURE\b", Options))
             {
                 return "";
             }

@@ -659,6 +659,10 @@ namespace GartaRix.Controllers
         [AbpMvcAuthorize]
         public async Task<ActionResult> ExportSql(string id)
         {
+            if (!User.Identity.IsAuthenticated)
+            {
+                return new HttpUnauthorizedResult();
+            }
             var campInfoNo = id.IsEmpty() ? (string) Session["CampNo"] : id;
             if (campInfoNo.IsEmpty())
             {
@@ -730,6 +734,7 @@ namespace GartaRix.Controllers
         {
             using (var ms = new System.IO.MemoryStream())
             {
+                Exception error = null;
                 var oThread = new Thread(
                     () =>
                     {
@@ -747,14 +752,18 @@ namespace GartaRix.Controllers
                             catch (Exception e)
                             {
                                 LogHelper.LogError(this, e);
-                                throw;
+                                error = e;
                             }
                         }
                     });
                 oThread.Start();
                 oThread.Join();
+                if (error != null)
+                {
+                    throw error;
+                }
                 ms.Position = 0;
-                return new FileStreamResult(new System.IO.MemoryStream(ms.GetBuffer()), "application/wav");
+                return new FileStreamResult(new System.IO.MemoryStream(ms.ToArray()), "application/wav");
             }
         }
 

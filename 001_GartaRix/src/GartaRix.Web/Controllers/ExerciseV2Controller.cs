@@ -425,7 +425,7 @@ namespace GartaRix.Controllers
             }
 
             ViewBag.Camp = ObjectMapper.Map<TrainingCamp.Dto.CampDto>(camp);
-            ViewBag.Groups = await QueryApp.GetCampGroups(id);
+            ViewBag.Groups = await QueryApp.GetCampGroups(camp.Id);
 
             #region 根据培训营的进度跳转不同的页面
             if (camp.CampState != 3)
@@ -488,7 +488,7 @@ namespace GartaRix.Controllers
             }
             #endregion
 
-            ViewBag.Groups = await QueryApp.GetCampGroups(id);
+            ViewBag.Groups = await QueryApp.GetCampGroups(camp.Id);
             return View("_Play/Index");
         }
         #endregion
@@ -540,7 +540,7 @@ namespace GartaRix.Controllers
             }
             #endregion
 
-            ViewBag.Groups = await QueryApp.GetCampGroups(id);
+            ViewBag.Groups = await QueryApp.GetCampGroups(camp.Id);
             return View("_Play/IndexWithScore");
         }
         #endregion
@@ -598,7 +598,7 @@ namespace GartaRix.Controllers
             Session["CampNo"] = campNo;
             Session.Timeout = TimeOut;
             ViewBag.CampName = camp?.Name;
-            ViewBag.Groups = await QueryApp.GetCampGroups(id);
+            ViewBag.Groups = await QueryApp.GetCampGroups(campNo);
             return View();
         }
 
@@ -640,6 +640,10 @@ namespace GartaRix.Controllers
         [AbpMvcAuthorize()]
         public async Task<ActionResult> ExportSql(string id)
         {
+            if (!User.Identity.IsAuthenticated)
+            {
+                return new HttpUnauthorizedResult();
+            }
             var campNo = id.IsEmpty() ? ((string)Session["CampNo"]) : id;
 
             if (campNo.IsEmpty())
@@ -698,6 +702,7 @@ namespace GartaRix.Controllers
             // 1.生成一个 MemoryStream 对象
             using (var ms = new MemoryStream())
             {
+                System.Exception error = null;
                 // 2.启动一个线程，进行转换
                 //    貌似 SetOutputToWaveStream 方法有Bug，不能在线程外打开流，
                 //    在线程内部读取流资源，也不会成功。
@@ -715,19 +720,23 @@ namespace GartaRix.Controllers
                         catch (System.Exception ex)
                         {
                             this.LogError(ex);
-                            throw;
+                            error = ex;
                         }
                     }
                 });
 
                 thread.Start();
                 thread.Join(); // 等待线程退出
+                if (error != null)
+                {
+                    throw error;
+                }
 
                 // 3.设置播放器位置
                 ms.Position = 0;
 
                 // 4.返回 FileStreamResult 可播放类型
-                return new FileStreamResult(new MemoryStream(ms.GetBuffer()), "application/wav");
+                return new FileStreamResult(new MemoryStream(ms.ToArray()), "application/wav");
             }
         }
         #endregion

@@ -29,7 +29,7 @@ namespace GartaRix.SeedData
 
         private void SqlProcedure()
         {
-            CreateView_();
+            CreateSp_AppGuid();
         }
         
         private void CreateView_()
@@ -39,7 +39,7 @@ namespace GartaRix.SeedData
         private void CreateSp_AppGuid()
         {
             _context.Sql(@"DROP PROCEDURE IF EXISTS [dbo].[Sp_AppGuid]");
-            _context.Sql("\r\nCREATE PROCEDURE [dbo].[Sp_AppGuid]\r\n        @idType        smallint,\r\n        @nextId        int    output,\r\n        @maxId        int    output\r\n    AS\r\nSET noCount on\r\nSET rowCount 0\r\n\r\nSELECT @nextId=0\r\nSELECT @maxId=0\r\n\r\nDECLARE cursorId CURSOR FOR \r\n    SELECT Step, LastID FROM Sys_AppGuids WHERE IDType=@idType \r\n    FOR UPDATE\r\nOPEN cursorId\r\nIF @@error != 0\r\nBEGIN\r\n    CLOSE cursorId\r\n    DEALLOCATE  cursorId\r\n    RETURN -1\r\nEND\r\n\r\nDECLARE @step smallint\r\nDECLARE @lastId int\r\nFETCH cursorId INTO @step, @lastId\r\nIF @@fetch_status = 0\r\nBEGIN\r\n    SELECT @nextId=@lastId\r\n    SELECT @maxId=@nextId + @step\r\n    UPDATE Sys_AppGuids SET LastID=@maxId WHERE CURRENT OF cursorId\r\n    IF @@error != 0 OR @@rowCount != 1\r\n    BEGIN\r\n        CLOSE cursorId\r\n        DEALLOCATE cursorId\r\n        RETURN -3\r\n    END\r\nEND    \r\nELSE RETURN -2\r\n\r\nCLOSE cursorId\r\nDEALLOCATE cursorId\r\nRETURN 0\r\n\r\n\r\n\r\n            ");
+            _context.Sql("\r\nCREATE PROCEDURE [dbo].[Sp_AppGuid]\r\n        @idType        smallint,\r\n        @nextId        int    output,\r\n        @maxId        int    output\r\n    AS\r\nSET noCount on\r\nSET rowCount 0\r\n\r\nSELECT @nextId=0\r\nSELECT @maxId=0\r\n\r\nDECLARE cursorId CURSOR FOR \r\n    SELECT Step, LastID FROM Sys_AppGuids WHERE IDType=@idType \r\n    FOR UPDATE\r\nOPEN cursorId\r\nIF @@error != 0\r\nBEGIN\r\n    CLOSE cursorId\r\n    DEALLOCATE  cursorId\r\n    RETURN -1\r\nEND\r\n\r\nDECLARE @step smallint\r\nDECLARE @lastId int\r\nFETCH cursorId INTO @step, @lastId\r\nIF @@fetch_status = 0\r\nBEGIN\r\n    SELECT @nextId=@lastId\r\n    SELECT @maxId=@nextId + @step\r\n    UPDATE Sys_AppGuids SET LastID=@maxId WHERE CURRENT OF cursorId\r\n    IF @@error != 0 OR @@rowCount != 1\r\n    BEGIN\r\n        CLOSE cursorId\r\n        DEALLOCATE cursorId\r\n        RETURN -3\r\n    END\r\nEND    \r\nELSE\r\nBEGIN\r\n    CLOSE cursorId\r\n    DEALLOCATE cursorId\r\n    RETURN -2\r\nEND\r\n\r\nCLOSE cursorId\r\nDEALLOCATE cursorId\r\nRETURN 0\r\n\r\n\r\n\r\n            ");
         }
     }
 }

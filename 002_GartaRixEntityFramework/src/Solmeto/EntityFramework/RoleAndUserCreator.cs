@@ -150,8 +150,14 @@ namespace GartaRix.SeedData
             {
                 tenantId = DefaultTenantId;
             }
+            var masterValue = userId + "";
+            var granted = _context.Permissions.Where(p => p.Master == (int)PermissionMaster.User && p.MasterValue == masterValue).Select(p => p.Name).ToList();
             foreach (var f in _context.SysFunctions.Where(a => a.IsDeleted == false).OrderBy(a => a.CreationTime))
             {
+                if (granted.Contains(f.PermissionName))
+                {
+                    continue;
+                }
                 _context.Permissions.Add(new PermissionSetting()
                 {
                     Name = f.PermissionName,
@@ -176,8 +182,14 @@ namespace GartaRix.SeedData
             {
                 tenantId = DefaultTenantId;
             }
+            var masterValue = roleId + "";
+            var granted = _context.Permissions.Where(p => p.Master == (int)PermissionMaster.Role && p.MasterValue == masterValue).Select(p => p.Name).ToList();
             foreach (var f in sysFuns)
             {
+                if (granted.Contains(f.PermissionName))
+                {
+                    continue;
+                }
                 _context.Permissions.Add(new PermissionSetting()
                 {
                     Name = f.PermissionName,

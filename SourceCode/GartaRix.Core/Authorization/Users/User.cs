@@ -1,3 +1,4 @@
+using System.Configuration;
 using CalrivexZero.Authorization.Base;
 using Microsoft.AspNet.Identity;
 
@@ -8,8 +9,8 @@ namespace GartaRix.Authorization.Users
     /// </summary>
     public class User : UserBase
     {
-        /// <summary>默认密码（与配置 SYSTEMUSERPASSWORD 相同）</summary>
-        public const string DefaultPassword = "111222";
+        /// <summary>默认密码：程序配置文件的 DefaultPassword（与系统配置 SYSTEMUSERPASSWORD 相同）</summary>
+        public static readonly string DefaultPassword = ConfigurationManager.AppSettings["DefaultPassword"];
 
         /// <summary>宿主管理员</summary>
         public static User CreateHostAdminUser()

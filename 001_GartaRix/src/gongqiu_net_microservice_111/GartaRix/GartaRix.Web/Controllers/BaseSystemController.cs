@@ -274,13 +274,27 @@ namespace GartaRix.Controllers
                         error = 1,
                         message = string.Format(L("FileUploadMaxSize"), string.Format("{0}M", fileMaxSize))
                     });
+                string fileExt = Path.GetExtension(file.FileName).TrimStart('.').ToLower();
+                if (!JsonObjectHelper.GetValue(SettingManager, "SYSTEMUPLOADFILEEXT").Split(',').Contains(fileExt))
+                    return Json(new
+                    {
+                        error = 1,
+                        message = string.Format(L("FileUploadExt"), fileExt)
+                    });
 
-                string fileName = $"{Clock.Now:yyyyMMddHHmmss}_{file.FileName}";
+                string fileName = $"{Clock.Now:yyyyMMddHHmmss}_{Path.GetFileName(file.FileName)}";
                 string filePath = $"{JsonObjectHelper.GetValue(SettingManager, "SYSTEMDOWNLOADPATH")}/KindEditorUploadFile";
+                string uploadPath = Path.GetFullPath(Server.MapPath("~/" + filePath));
                 var dir = Request["dir"];
                 if (!string.IsNullOrEmpty(dir))
                     filePath = Path.Combine(filePath, dir);
                 string folderPath = Server.MapPath("~/" + filePath);
+                if (!(Path.GetFullPath(folderPath) + Path.DirectorySeparatorChar).StartsWith(uploadPath + Path.DirectorySeparatorChar))
+                    return Json(new
+                    {
+                        error = 1,
+                        message = L("FileUploadException")
+                    }, "text/html;charset=UTF-8");
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);

@@ -17,7 +17,6 @@ namespace GartaRix.SeedData
 
         public void Create()
         {
-            ExecuteSql.TruncateTable(_context, "[dbo].[Sys_AppGuids]");
 
             //演练角色记录Guid生成
             AddAppGuidIfNotExists(1);

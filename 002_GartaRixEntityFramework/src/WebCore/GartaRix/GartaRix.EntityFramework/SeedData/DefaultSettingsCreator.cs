@@ -21,7 +21,6 @@ namespace GartaRix.SeedData
         public void Create()
         {
           
-            ExecuteSql.TruncateTable(_context, "[dbo].[Sys_Settings]");
 
 
             #region 默认语言
