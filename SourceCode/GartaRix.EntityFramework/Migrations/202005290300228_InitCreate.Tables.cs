@@ -542,9 +542,9 @@ namespace GartaRix.Migrations
         /// <summary>
         /// TableColumns.BuildColumns 返回的列集合
         /// </summary>
-        internal sealed class a<T1, T2, T3, T4, T5, T6>
+        internal sealed class ColumnSet<T1, T2, T3, T4, T5, T6>
         {
-            public a(T1 id, T2 item1, T3 item2, T4 item3, T5 creationTime, T6 creatorUserId)
+            public ColumnSet(T1 id, T2 item1, T3 item2, T4 item3, T5 creationTime, T6 creatorUserId)
             {
             }
         }
